@@ -1,5 +1,4 @@
-// The example does the engine's part: it builds one scene for the scripts in src/, sends them Start,
-// Update and OnTriggerEnter, and plays the jobs on concrete input, printing what came back.
+// The example does the engine's part for the scripts in src/: it builds the scene, runs it and prints each job.
 using System.Collections;
 using UnityEngine;
 using static System.Console;
@@ -30,6 +29,10 @@ public static class Host {
 		Make("GUI_CameraRot", "Untagged", 5, -3, 0);
 		Make("Player", "Player", 0, 0, 0, typeof(CameraRelativeControl));
 		Make("Controls", "Untagged", 0, 0, 0, typeof(ConChara2));
+		Make("Clear Line", "clearLine", 0, 0, 3000);
+		Make("Environment", "Untagged", 0, 0, 0, typeof(Collider), typeof(ConColEnv));
+		Make("Human", "Untagged", 0, 0, 20, typeof(CharacterController), typeof(ConHuman));
+		Get<ConHuman>("Human").moveY = 3;
 		foreach (var script in Scripts()) Step(Send(script, "Start") as IEnumerator);
 	}
 	static IEnumerable<MonoBehaviour> Scripts() => GameObject.scene.ToArray().SelectMany(g => g.components).OfType<MonoBehaviour>();
@@ -49,36 +52,60 @@ public static class Host {
 			Step(wait.run);
 		}
 	}
+	// Brings the other object's collider into the object: every script of it hears, enabled or not.
+	public static void Enter(GameObject into, GameObject other) {
+		foreach (var script in into.components.OfType<MonoBehaviour>()) Send(script, "OnTriggerEnter", other.GetComponent(typeof(Collider)));
+	}
+	public static GameObject Enter(string tag, float z) {
+		var other = Make(tag, tag, 0, 0, z, typeof(Collider));
+		Enter(GameObject.Find("Environment"), other);
+		return other;
+	}
 
 	static void Main(string[] args) {
+		if (args.Length > 0) PlayerPrefs.SetInt("selectStage", int.Parse(args[0]));
 		Build();
 		var slide = GameObject.Find("GUI_Con").transform;
 		var player = Get<CameraRelativeControl>("Player");
 		Frame(Finger(3.5f, -3));
 		WriteLine($"1 finger 3.5 right of GUI_Con's rest: GUI_Con x {slide.position.x}, touch {Get<PosReset>("GUI_Con").touch}");
 		Frame(Finger(3.5f, -3, TouchPhase.Ended));
-		WriteLine($"1 lifted over it: touch {Get<PosReset>("GUI_Con").touch}");
+		WriteLine($"1 lifted: touch {Get<PosReset>("GUI_Con").touch}");
 		Frame(Finger(6, 3));
 		WriteLine($"2 finger on GUI_Attack: brakeFlg {player.brakeFlg}");
 		Frame(Finger(6, 3, TouchPhase.Ended));
-		WriteLine($"2 lifted over it: brakeFlg {player.brakeFlg}");
+		WriteLine($"2 lifted: brakeFlg {player.brakeFlg}");
 		Frame(Finger(3.5f, -3), Finger(6, 3));
-		var cameraRot = GameObject.Find("GUI_CameraRot").transform;
-		cameraRot.position = new Vector3(7, -3, 0);
-		WriteLine($"3 held: GUI_Con {slide.position}, GUI_CameraRot moved to {cameraRot.position}, brakeFlg {player.brakeFlg}");
 		Frame();
 		Frame();
-		WriteLine($"3 no finger for 0.04 s: GUI_Con {slide.position}, GUI_CameraRot {cameraRot.position}, brakeFlg {player.brakeFlg}");
+		WriteLine($"3 both held, then no finger: GUI_Con x {slide.position.x}, brakeFlg {player.brakeFlg}");
 		Application.platform = RuntimePlatform.Android;
 		Input.keys.Add(KeyCode.Escape);
 		Frame(Finger(0, 0));
 		WriteLine($"4 Android, Escape, a finger down: level {Application.loadedLevelName ?? "none"}");
 		Frame();
-		WriteLine($"4 Android, Escape, no finger: level {Application.loadedLevelName}");
+		WriteLine($"4 no finger: level {Application.loadedLevelName}");
 		Frame(Finger(3.5f, -3));
 		Get<ConChara2>("Controls").loopFlg = false;
 		Frame(Finger(3.5f, -3));
 		Frame(Finger(3.5f, -3));
-		WriteLine($"3 loopFlg false, finger still on GUI_Con: loop ended, GUI_Con back at {slide.position}");
+		WriteLine($"3 loopFlg false, finger held: GUI_Con x {slide.position.x}");
+		WriteLine($"5 ground tile from z 10: z {Enter("stage", 10).transform.position.z}");
+		var obstacle = Enter("stageObj", 10);
+		WriteLine($"6 obstacle from z 10, stage {PlayerPrefs.GetInt("selectStage", 1)}: z {obstacle.transform.position.z}, kept {GameObject.scene.Contains(obstacle)}");
+		obstacle = Enter("stageObj", 2000);
+		WriteLine($"6 from z 2000: z {obstacle.transform.position.z}, kept {GameObject.scene.Contains(obstacle)}");
+		WriteLine($"7 enemy: kept {GameObject.scene.Contains(Enter("enemy", 10))}, other tag: kept {GameObject.scene.Contains(Enter("Untagged", 10))}");
+		var human = Get<ConHuman>("Human");
+		var at = human.transform;
+		WriteLine($"8 from (0, 0, 20), moveX 5, moveY 3: {at.position}");
+		while (human.moveY > 0) Frame();
+		WriteLine($"8 turned at z 20 + 5: {at.position}, moveY {human.moveY}");
+		while (human.moveX > 0) Frame();
+		WriteLine($"8 turned at x 25: {at.position}, moveX {human.moveX}");
+		Frame();
+		WriteLine($"10 facing {at.forward}");
+		Enter(human.gameObject, Make("Rock", "stageObj", 0, 0, 0, typeof(Collider)));
+		WriteLine($"9 touched a stageObj: moveX {human.moveX}, moveY {human.moveY}");
 	}
 }

@@ -1,5 +1,4 @@
 // A plain stand-in for the Unity engine, with only what the scripts in src/ and the example host use.
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Object {
@@ -8,7 +7,7 @@ namespace UnityEngine {
 
 	public class GameObject : Object {
 		public static List<GameObject> scene = new List<GameObject>();
-		public string name, tag = "Untagged";
+		public string name, tag;
 		public int layer;
 		public List<Component> components = new List<Component>();
 		public Transform transform;
@@ -35,16 +34,10 @@ namespace UnityEngine {
 		public string tag => gameObject.tag;
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 	}
-	public class Transform : Component {
-		public Vector3 position, forward;
-	}
-	public class MonoBehaviour : Component {
-		public bool enabled = true;
-	}
+	public class Transform : Component { public Vector3 position, forward; }
+	public class MonoBehaviour : Component { public bool enabled = true; }
 	// A box of this size around the object's position.
-	public class Collider : Component {
-		public Vector3 size = new Vector3(1, 1, 1);
-	}
+	public class Collider : Component { public Vector3 size = new Vector3(1, 1, 1); }
 	public class CharacterController : Collider {
 		public bool isGrounded;
 		public Vector3 velocity;
@@ -59,9 +52,7 @@ namespace UnityEngine {
 		// The screen point is the world x, y; the ray runs along +z from the camera.
 		public Ray ScreenPointToRay(Vector3 p) => new Ray { origin = new Vector3(p.x, p.y, transform.position.z), direction = new Vector3(0, 0, 1) };
 	}
-	public struct Ray {
-		public Vector3 origin, direction;
-	}
+	public struct Ray { public Vector3 origin, direction; }
 	public struct RaycastHit {
 		public Transform transform;
 		public Vector3 point;
@@ -72,13 +63,11 @@ namespace UnityEngine {
 			hit = new RaycastHit();
 			foreach (var c in GameObject.scene.SelectMany(g => g.components).OfType<Collider>().Where(c => (layerMask >> c.gameObject.layer & 1) == 1)) {
 				float enter = 0, leave = distance;
+				// The nudge keeps a zero direction off a zero division.
 				for (int i = 0; i < 3; i++) {
-					float d = ray.direction[i], low = c.transform.position[i] - c.size[i] / 2 - ray.origin[i], high = low + c.size[i];
-					if (d == 0 && (low > 0 || high < 0)) leave = -1;
-					if (d != 0) {
-						enter = Math.Max(enter, Math.Min(low / d, high / d));
-						leave = Math.Min(leave, Math.Max(low / d, high / d));
-					}
+					float d = ray.direction[i] + 1e-30f, low = (c.transform.position[i] - c.size[i] / 2 - ray.origin[i]) / d, high = low + c.size[i] / d;
+					enter = Math.Max(enter, Math.Min(low, high));
+					leave = Math.Min(leave, Math.Max(low, high));
 				}
 				if (enter <= leave) {
 					distance = enter;
@@ -119,12 +108,8 @@ namespace UnityEngine {
 		public float seconds;
 		public WaitForSeconds(float seconds) => this.seconds = seconds;
 	}
-	public static class Time {
-		public static float deltaTime;
-	}
-	public static class Mathf {
-		public static float Abs(float f) => Math.Abs(f);
-	}
+	public static class Time { public static float deltaTime; }
+	public static class Mathf { public static float Abs(float f) => Math.Abs(f); }
 
 	public struct Vector2 {
 		public float x, y;
