@@ -113,7 +113,4 @@ public class ConChara2 : MonoBehaviour {
 			hit.transform.position = maxPos;
 		}
 	}
-	public void Main()
-	{
-	}
 }

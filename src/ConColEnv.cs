@@ -53,8 +53,4 @@ public class ConColEnv : MonoBehaviour {
 			Destroy(col.gameObject);
 		}
 	}
-
-	public void Main()
-	{
-	}
 }

@@ -103,7 +103,4 @@ public class ConHuman : MonoBehaviour {
 			thisTransform.forward = faceDir.normalized;
 		}
 	}
-	public void Main()
-	{
-	}
 }
