@@ -13,7 +13,7 @@ public class ConChara2 : MonoBehaviour {
 	public Vector3 GUI_CharaConPos;
 	public GameObject GUI_CameraCon;
 	public Vector3 GUI_CameraConPos;
-	CameraRelativeControl CRCchash;
+	CameraRelativeControl cameraRelativeControl;
 	public Transform cameraPivot;
 
 	bool oneTapFlg;
@@ -30,7 +30,7 @@ public class ConChara2 : MonoBehaviour {
 		{
 			if (Input.touchCount == 0) {
 				oneTopFlg = false;
-				CRCchash.brakeFlg =false;
+				cameraRelativeControl.brakeFlg =false;
 				GUI_CharaCon.transform.position = GUI_CharaConPos;			
 				GUI_CameraCon.transform.position = GUI_CameraConPos;		
 			}
@@ -50,14 +50,13 @@ public class ConChara2 : MonoBehaviour {
 				ray = Camera.main.ScreenPointToRay(touchPos);	
 			}
 
-			int ac_num = Input.touchCount;
-			for (int i = 0; i < ac_num; i ++) {
-				Touch a = Input.GetTouch (i);
+			for (int i = 0; i < Input.touchCount; i ++) {
+				Touch touch = Input.GetTouch (i);
 
 				// The ray follows the touch only while oneTopFlg is false, and slideOffset clears
 				// it.
 				if (Input.touchCount >= 1 && !oneTopFlg) {
-					ray = Camera.main.ScreenPointToRay (a.position);
+					ray = Camera.main.ScreenPointToRay (touch.position);
 				}
 				
 				// Only colliders on layer 10 within 100 units count as control hits.
@@ -69,15 +68,15 @@ public class ConChara2 : MonoBehaviour {
 						slideOffset (GUI_CharaConPos, 2);
 					}
 					if (hit.transform.gameObject.name == "GUI_Attack")
-						CRCchash.brakeFlg = true;
+						cameraRelativeControl.brakeFlg = true;
 
 					// Release uses the current hit, so a finger lifted off the control keeps its
 					// flag until the coroutine's no-touch reset.
-					if (a.phase == TouchPhase.Ended || a.phase == TouchPhase.Canceled) {
+					if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 						if (hit.transform.gameObject.name == "GUI_Con")
 							((PosReset)GUI_CharaCon.GetComponent (typeof(PosReset))).touch = false;
 						else if (hit.transform.gameObject.name == "GUI_Attack")
-							CRCchash.brakeFlg = false;
+							cameraRelativeControl.brakeFlg = false;
 					}
 				}
 			}
@@ -92,7 +91,7 @@ public class ConChara2 : MonoBehaviour {
 		GUI_CharaConPos = GUI_CharaCon.transform.position;
 		GUI_CameraCon = GameObject.Find ("GUI_CameraRot");
 		GUI_CameraConPos = GUI_CameraCon.transform.position;
-		CRCchash = (CameraRelativeControl)GameObject.FindGameObjectWithTag ("Player").GetComponent (typeof(CameraRelativeControl));
+		cameraRelativeControl = (CameraRelativeControl)GameObject.FindGameObjectWithTag ("Player").GetComponent (typeof(CameraRelativeControl));
 	}
 
 	//タップした場所に左右に動かす
