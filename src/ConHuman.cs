@@ -71,11 +71,11 @@ public class ConHuman : MonoBehaviour {
 		// A zero direction stays zero here, so the character stands still.
 		moveDirection.Normalize();//移動方向を正規化
 
-		Vector2 speedFlg = new Vector2(Mathf.Abs(moveX),Mathf.Abs(moveY));
+		Vector2 axisSpeed = new Vector2(Mathf.Abs(moveX),Mathf.Abs(moveY));
 
 		// Speed is the larger axis magnitude times speed. With moveX 5, moveY 3 and speed 1, it
 		// moves 5 units per second.
-		moveDirection *= speed * (speedFlg.x > speedFlg.y ? speedFlg.x : speedFlg.y);//移動速度を設定
+		moveDirection *= speed * (axisSpeed.x > axisSpeed.y ? axisSpeed.x : axisSpeed.y);//移動速度を設定
 
 		moveDirection += velocity;
 		moveDirection *= Time.deltaTime;//フレームレートを補正
