@@ -1,4 +1,4 @@
-// The example does the engine's part for the scripts in src/: it builds the scene, runs it and prints each job.
+// The example does the engine's part for the scripts in src/: it builds the scene, runs it and prints what the scripts do.
 using System.Collections;
 using UnityEngine;
 using static System.Console;
@@ -68,44 +68,44 @@ public static class Host {
 		var slide = GameObject.Find("GUI_Con").transform;
 		var player = Get<CameraRelativeControl>("Player");
 		Frame(Finger(3.5f, -3));
-		WriteLine($"1 finger 3.5 right of GUI_Con's rest: GUI_Con x {slide.position.x}, touch {Get<PosReset>("GUI_Con").touch}");
+		WriteLine($"finger 3.5 right of GUI_Con's rest: GUI_Con x {slide.position.x}, touch {Get<PosReset>("GUI_Con").touch}");
 		Frame(Finger(3.5f, -3, TouchPhase.Ended));
-		WriteLine($"1 lifted: touch {Get<PosReset>("GUI_Con").touch}");
+		WriteLine($"GUI_Con lifted: touch {Get<PosReset>("GUI_Con").touch}");
 		Frame(Finger(6, 3));
-		WriteLine($"2 finger on GUI_Attack: brakeFlg {player.brakeFlg}");
+		WriteLine($"finger on GUI_Attack: brakeFlg {player.brakeFlg}");
 		Frame(Finger(6, 3, TouchPhase.Ended));
-		WriteLine($"2 lifted: brakeFlg {player.brakeFlg}");
+		WriteLine($"GUI_Attack lifted: brakeFlg {player.brakeFlg}");
 		Frame(Finger(3.5f, -3), Finger(6, 3));
 		Frame();
 		Frame();
-		WriteLine($"3 both held, then no finger: GUI_Con x {slide.position.x}, brakeFlg {player.brakeFlg}");
+		WriteLine($"both held, then no finger: GUI_Con x {slide.position.x}, brakeFlg {player.brakeFlg}");
 		Application.platform = RuntimePlatform.Android;
 		Input.keys.Add(KeyCode.Escape);
 		Frame(Finger(0, 0));
-		WriteLine($"4 Android, Escape, a finger down: level {Application.loadedLevelName ?? "none"}");
+		WriteLine($"Android, Escape, a finger down: level {Application.loadedLevelName ?? "none"}");
 		Frame();
-		WriteLine($"4 no finger: level {Application.loadedLevelName}");
+		WriteLine($"no finger: level {Application.loadedLevelName}");
 		Frame(Finger(3.5f, -3));
 		Get<ConChara2>("Controls").loopFlg = false;
 		Frame(Finger(3.5f, -3));
 		Frame(Finger(3.5f, -3));
-		WriteLine($"3 loopFlg false, finger held: GUI_Con x {slide.position.x}");
-		WriteLine($"5 ground tile from z 10: z {Enter("stage", 10).transform.position.z}");
+		WriteLine($"loopFlg false, finger held: GUI_Con x {slide.position.x}");
+		WriteLine($"ground tile from z 10: z {Enter("stage", 10).transform.position.z}");
 		var obstacle = Enter("stageObj", 10);
-		WriteLine($"6 obstacle from z 10, stage {PlayerPrefs.GetInt("selectStage", 1)}: z {obstacle.transform.position.z}, kept {GameObject.scene.Contains(obstacle)}");
+		WriteLine($"obstacle from z 10, stage {PlayerPrefs.GetInt("selectStage", 1)}: z {obstacle.transform.position.z}, kept {GameObject.scene.Contains(obstacle)}");
 		obstacle = Enter("stageObj", 2000);
-		WriteLine($"6 from z 2000: z {obstacle.transform.position.z}, kept {GameObject.scene.Contains(obstacle)}");
-		WriteLine($"7 enemy: kept {GameObject.scene.Contains(Enter("enemy", 10))}, other tag: kept {GameObject.scene.Contains(Enter("Untagged", 10))}");
+		WriteLine($"obstacle from z 2000: z {obstacle.transform.position.z}, kept {GameObject.scene.Contains(obstacle)}");
+		WriteLine($"enemy: kept {GameObject.scene.Contains(Enter("enemy", 10))}, other tag: kept {GameObject.scene.Contains(Enter("Untagged", 10))}");
 		var human = Get<ConHuman>("Human");
 		var at = human.transform;
-		WriteLine($"8 from (0, 0, 20), moveX 5, moveY 3: {at.position}");
+		WriteLine($"Human from (0, 0, 20), moveX 5, moveY 3: {at.position}");
 		while (human.moveY > 0) Frame();
-		WriteLine($"8 turned at z 20 + 5: {at.position}, moveY {human.moveY}");
+		WriteLine($"turned at z 20 + 5: {at.position}, moveY {human.moveY}");
 		while (human.moveX > 0) Frame();
-		WriteLine($"8 turned at x 25: {at.position}, moveX {human.moveX}");
+		WriteLine($"turned at x 25: {at.position}, moveX {human.moveX}");
 		Frame();
-		WriteLine($"10 facing {at.forward}");
+		WriteLine($"Human facing {at.forward}");
 		Enter(human.gameObject, Make("Rock", "stageObj", 0, 0, 0, typeof(Collider)));
-		WriteLine($"9 touched a stageObj: moveX {human.moveX}, moveY {human.moveY}");
+		WriteLine($"Human touched a stageObj: moveX {human.moveX}, moveY {human.moveY}");
 	}
 }
